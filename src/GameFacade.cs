@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class GameFacade : MonoBehaviour
 {
-    private AchievementSystem mAchievementSystem;
-    private CharacterSystem mCharacterSystem;
-    private GameEventSystem mGameEventSystem;
-    private UISystem mUISystem;
+    private AchievementSystem mAchievementSystem = new AchievementSystem();
+    private CharacterSystem mCharacterSystem = new CharacterSystem();
+    private GameEventSystem mGameEventSystem = new GameEventSystem();
+    private UISystem mUISystem = new UISystem();
 
     /// <summary>
-    /// Calls each subsystem in this fixed order; the fields must be assigned before Init.
+    /// Calls each subsystem, created with the facade, in this fixed order.
     /// </summary>
     public void Init()
     {
