@@ -21,6 +21,7 @@ public static class Host
     public static void Start()
     {
         Player.quit = false;
+        Input.mousePosition = default;
         LayerMask.names[8] = "MapCube";
         Player.Register(0, () => Make("Menu").AddComponent<MenuManager>());
         Player.Register(1, Level);
@@ -63,7 +64,7 @@ public static class Host
                 Run(F(1));
                 return Screen();
             default:
-                return "commands: play, exit, laser, missile, standard, click X Y [ui], hover X Y, upgrade, remove, again, menu, keys H V S SECONDS, wait SECONDS";
+                return "unknown command: see README.md";
         }
         Player.Frame();
         return Screen();

@@ -154,4 +154,75 @@ public class GameTests
         Assert.DoesNotContain("Bullet", Host.Do("wait 0.06"));
         Assert.DoesNotContain("BoomEffect", Host.Do("wait 0.5"));
     }
+
+    [Fact]
+    public void TheCameraPansAndRisesAndClicksLandWhereItPoints()
+    {
+        Assert.Contains("camera (30, 140, 30)", Play("keys 1 1 0 0.5", "keys 0 0 1 1"));
+        Assert.Contains("tile (10, 0, 10): StandardTurret", Host.Do("click -20 -20"));
+    }
+
+    [Fact]
+    public void AToggleChoosesTheTurretThatAClickBuildsForItsCost()
+    {
+        var screen = Play("laser", "click 10 10");
+        Assert.Contains("money $600", screen);
+        Assert.Contains("tile (10, 0, 10): LaserTurret, white", screen);
+        Lasts(Named("BuildEffect"), 1);
+    }
+
+    [Fact]
+    public void WithTooLittleMoneyNothingIsBuiltOrUpgraded()
+    {
+        var screen = Play("laser", "click 10 10", "click 20 10", "click 40 20");
+        Assert.Contains("money $200", screen);
+        Assert.Contains("tile (40, 0, 20): empty", screen);
+        Assert.Contains("triggers: NoMonemy", screen);
+        Host.Do("click 10 10");
+        screen = Host.Do("upgrade");
+        Assert.Contains("money $200", screen);
+        Assert.Contains("LaserTurret, ", screen);
+        Assert.Contains("triggers: NoMonemy", screen);
+        Assert.DoesNotContain("upgrade menu", screen);
+    }
+
+    [Fact]
+    public void AClickOnUIBuildsNothingAndLightsNoTile() => Assert.Contains("tile (10, 0, 10): empty, white", Play("click 10 10 ui"));
+
+    [Fact]
+    public void ClickingABuiltTileShowsTheUpgradeMenuAndAgainHidesIt()
+    {
+        Assert.Contains("upgrade menu at (10, 4, 10), upgrade button on", Play("click 10 10", "click 10 10"));
+        var screen = Host.Do("click 10 10");
+        Assert.Contains("triggers: Hide", screen);
+        Assert.DoesNotContain("upgrade menu", screen);
+    }
+
+    [Fact]
+    public void UpgradeSwapsInTheUpgradedTurretOnlyOnce()
+    {
+        var screen = Play("click 10 10", "click 10 10", "upgrade");
+        Assert.Contains("money $600", screen);
+        Assert.Contains("StandardTurretUpgraded", screen);
+        Assert.DoesNotContain("upgrade menu", screen);
+        Assert.Contains("upgrade button off", Host.Do("click 10 10"));
+        Assert.Contains("money $600", Host.Do("upgrade"));
+    }
+
+    [Fact]
+    public void RemoveFreesTheTileWithoutRefund()
+    {
+        var screen = Play("click 10 10", "click 10 10", "remove");
+        Assert.Contains("money $800", screen);
+        Assert.Contains("tile (10, 0, 10): empty", screen);
+        Assert.Contains("BuildEffect x2", screen);
+        Assert.Contains("tile (10, 0, 10): StandardTurret", Host.Do("click 10 10"));
+    }
+
+    [Fact]
+    public void AnEmptyTileUnderTheMouseTurnsRedUntilItLeaves()
+    {
+        Assert.Contains("tile (20, 0, 10): empty, red", Play("hover 20 10"));
+        Assert.Contains("tile (20, 0, 10): empty, white", Host.Do("hover 0 30"));
+    }
 }

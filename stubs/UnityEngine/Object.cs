@@ -13,8 +13,6 @@ namespace UnityEngine
         // A destroyed object equals null, as the scripts expect of dead targets.
         public static bool operator ==(Object a, Object b) => a is null || a.dead ? b is null || b.dead : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object o) => base.Equals(o);
-        public override int GetHashCode() => base.GetHashCode();
 
         public static void Destroy(GameObject obj, float t = 0) => Player.doomed.Add((obj, Player.time + t));
 
