@@ -114,7 +114,7 @@ public class GameTests
         Assert.Equal(3, shots.Count);
         var head = All<Turret>()[0].head;
         var look = head.rotation * Vector3.forward;
-        var aim = (All<EnemyMove>()[0].transform.position - head.position);
+        var aim = All<EnemyMove>()[0].transform.position - head.position;
         Assert.True((look - new Vector3(aim.x, 0, aim.z).normalized).magnitude < 0.05f);
     }
 
