@@ -33,7 +33,7 @@ public class TurretManager : MonoBehaviour
 
     private MapCube currentMapCube;
 
-    private Animator monemyAnim;
+    private Animator moneyAnim;
     private Animator UpCanvasAnim;
 
     /// <summary>
@@ -42,12 +42,12 @@ public class TurretManager : MonoBehaviour
     private int money = 1000;
     private void Awake()
     {
-        ChangeMonemy();
-        monemyAnim = moneyText.GetComponent<Animator>();
+        ChangeMoney();
+        moneyAnim = moneyText.GetComponent<Animator>();
         UpCanvasAnim = UpCanvas.GetComponent<Animator>();
     }
 
-    private void ChangeMonemy(int value = 0)
+    private void ChangeMoney(int value = 0)
     {
         money += value;
         moneyText.text = "$" + money;
@@ -70,12 +70,12 @@ public class TurretManager : MonoBehaviour
                     // on at start.
                     if (money >= selectTurret.cost)
                     {
-                        ChangeMonemy(-selectTurret.cost);
+                        ChangeMoney(-selectTurret.cost);
                         hitCube.BuildTurret(selectTurret);
                     }
                     else
                     {
-                        monemyAnim.SetTrigger("NoMonemy");
+                        moneyAnim.SetTrigger("NoMonemy");
                     }
                 }
                 else // 已经建造 升级、出售
@@ -123,12 +123,12 @@ public class TurretManager : MonoBehaviour
         // currentMapCube must be set, which only happens by clicking a built tile first.
         if (money >= currentMapCube.turretData.costUpgraded)
         {
-            ChangeMonemy(-currentMapCube.turretData.costUpgraded);
+            ChangeMoney(-currentMapCube.turretData.costUpgraded);
             currentMapCube.UpTurret();
         }
         else
         {
-            monemyAnim.SetTrigger("NoMonemy");
+            moneyAnim.SetTrigger("NoMonemy");
         }
         UpCanvas.SetActive(false);
     }
