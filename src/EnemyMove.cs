@@ -8,7 +8,7 @@ public class EnemyMove : MonoBehaviour
 
     public GameObject dieEffectPre;
 
-    private Transform[] tagetPos = null;
+    private Transform[] targetPos = null;
     private Slider slider;
 
     private int index = 0;
@@ -20,7 +20,7 @@ public class EnemyMove : MonoBehaviour
         totalHp = Hp;
         slider = gameObject.GetComponentInChildren<Slider>();
         // Needs PathPos.Awake to have run first so the waypoint array exists.
-        tagetPos = PathPos.pathPos;
+        targetPos = PathPos.pathPos;
     }
 
     private void Update()
@@ -41,21 +41,21 @@ public class EnemyMove : MonoBehaviour
     private void Move()
     {
         // Guards against moving once past the last waypoint.
-        if (index > tagetPos.Length-1)
+        if (index > targetPos.Length-1)
         {
             return;
         }
         // Moves in local space; this matches world direction only while the enemy keeps identity
         // rotation as spawned.
-        transform.Translate((tagetPos[index].position - transform.position).normalized * speed * Time.deltaTime);
+        transform.Translate((targetPos[index].position - transform.position).normalized * speed * Time.deltaTime);
         // A waypoint counts as reached within 0.2 units; very high speed can overshoot this
         // radius.
-        if ((tagetPos[index].position - transform.position).magnitude < 0.2f)
+        if ((targetPos[index].position - transform.position).magnitude < 0.2f)
         {
             index++;
         }
 
-        if (index > tagetPos.Length-1)
+        if (index > targetPos.Length-1)
         {
             ReachEndPos();
         }
