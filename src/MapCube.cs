@@ -28,8 +28,8 @@ public class MapCube : MonoBehaviour
         // The turret is not parented to the tile; its reference alone ties them.
         Turret = Instantiate(turret.Turret, transform.position, Quaternion.identity);
         // The build effect uses the prefab's own rotation and is removed after one second.
-        GameObject efect = Instantiate(buildEffect, transform.position, buildEffect.transform.rotation);
-        Destroy(efect, 1f);
+        GameObject effect = Instantiate(buildEffect, transform.position, buildEffect.transform.rotation);
+        Destroy(effect, 1f);
     }
 
     public void UpTurret()
@@ -43,15 +43,15 @@ public class MapCube : MonoBehaviour
         isUp = true;
         // Uses the attribute saved at build time, so the upgrade matches the built type.
         Turret = Instantiate(turretData.TurretUpgraded, transform.position, Quaternion.identity);
-        GameObject efect = Instantiate(buildEffect, transform.position, buildEffect.transform.rotation);
-        Destroy(efect, 1f);
+        GameObject effect = Instantiate(buildEffect, transform.position, buildEffect.transform.rotation);
+        Destroy(effect, 1f);
     }
 
     public void DestroyTurret()
     {
         Destroy(Turret);
-        GameObject efect = Instantiate(buildEffect, transform.position, buildEffect.transform.rotation);
-        Destroy(efect, 1f);
+        GameObject effect = Instantiate(buildEffect, transform.position, buildEffect.transform.rotation);
+        Destroy(effect, 1f);
         // Cleared so the tile reads as empty for the next build.
         isUp = false;
         Turret = null;
