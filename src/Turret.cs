@@ -20,7 +20,7 @@ public class Turret : MonoBehaviour
     public GameObject LaserEffectPrefab;
 
     //动态容器
-    private List<GameObject> enemys = new List<GameObject>();    
+    private List<GameObject> enemies = new List<GameObject>();    
     /// <summary>
     /// The timer starts full so the first shot fires as soon as an enemy enters.
     /// </summary>
@@ -32,9 +32,9 @@ public class Turret : MonoBehaviour
     void Update()
     {
         // The turret always targets the earliest entered enemy still in range.
-        if (enemys.Count > 0 && enemys[0] != null)
+        if (enemies.Count > 0 && enemies[0] != null)
         {
-            Vector3 targetPos = enemys[0].transform.position; // 目标的位置,以目标为参考
+            Vector3 targetPos = enemies[0].transform.position; // 目标的位置,以目标为参考
             // Target height is flattened so the head turns only around the vertical axis.
             targetPos.y = head.position.y;
             // 让塔看向目标
@@ -43,13 +43,13 @@ public class Turret : MonoBehaviour
 
         if (isLaser) // 激光
         {
-            if (enemys.Count > 0 ) // 有敌人
+            if (enemies.Count > 0 ) // 有敌人
             {
                 // Destroyed enemies do not trigger OnTriggerExit, so stale entries are removed
                 // here one per frame.
-                if (enemys[0] == null) // 有敌人但该敌人为空，将其移除
+                if (enemies[0] == null) // 有敌人但该敌人为空，将其移除
                 {
-                    enemys.RemoveAt(0);
+                    enemies.RemoveAt(0);
                     return;
                 }
                 if (!line.enabled) // 关 激光效果没显示 -> 开
@@ -57,13 +57,13 @@ public class Turret : MonoBehaviour
                     line.enabled = true;              
                 }
                 LaserEffectPrefab.SetActive(true);
-                line.SetPositions(new Vector3[] { firePos.transform.position, enemys[0].transform.position }); // 设置位置
+                line.SetPositions(new Vector3[] { firePos.position, enemies[0].transform.position }); // 设置位置
                 // Damage scales by frame time, giving laserrate per second, e.g. 60 Hp per second.
-                enemys[0].GetComponent<EnemyMove>().Damage(laserrate * Time.deltaTime);
+                enemies[0].GetComponent<EnemyMove>().Damage(laserrate * Time.deltaTime);
 
-                LaserEffectPrefab.transform.position = enemys[0].transform.position;
+                LaserEffectPrefab.transform.position = enemies[0].transform.position;
                 Vector3 pos = transform.position;
-                pos.y = enemys[0].transform.position.y;
+                pos.y = enemies[0].transform.position.y;
                 // The impact effect faces back toward the turret at the enemy's height.
                 LaserEffectPrefab.transform.LookAt(pos);
             }
@@ -75,11 +75,11 @@ public class Turret : MonoBehaviour
         }
         else
         {
-            if (enemys.Count > 0 && timer >= attackrate)
+            if (enemies.Count > 0 && timer >= attackrate)
             {
-                if (enemys[0] == null)
+                if (enemies[0] == null)
                 {
-                    enemys.RemoveAt(0);
+                    enemies.RemoveAt(0);
                     return;
                 }
                 Attack();
@@ -94,26 +94,26 @@ public class Turret : MonoBehaviour
         if (other.tag == "Enemy")
         {
             // Enemies join in entry order, which sets targeting priority.
-            enemys.Add(other.gameObject);
+            enemies.Add(other.gameObject);
         }
     }
     private void OnTriggerExit(Collider other)
     {
         if (other.tag == "Enemy")
         {
-            enemys.Remove(other.gameObject);
+            enemies.Remove(other.gameObject);
         }
     }
 
     private void Attack()
     {
-        if (enemys[0] == null)
+        if (enemies[0] == null)
         {
-            enemys.RemoveAt(0);
+            enemies.RemoveAt(0);
             return;
         }
-        GameObject bullt = Instantiate(bulletPrefab, firePos.position,firePos.rotation);
-        bullt.GetComponent<bullet>().SetTarget(enemys[0].transform);
+        GameObject bulletObject = Instantiate(bulletPrefab, firePos.position,firePos.rotation);
+        bulletObject.GetComponent<bullet>().SetTarget(enemies[0].transform);
         // Reset only after a shot is fired, so attacks are attackrate seconds apart.
         timer = 0;
     }
