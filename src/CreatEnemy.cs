@@ -36,17 +36,17 @@ public class CreatEnemy : MonoBehaviour
 
     System.Collections.IEnumerator creatEnemy()
     {
-        foreach (CreatAttribute enemys in creatAttributes)
+        foreach (CreatAttribute wave in creatAttributes)
         {
-            for (int i = 0; i < enemys.count; i++)
+            for (int i = 0; i < wave.count; i++)
             {
-                Instantiate(enemys.Enemy, BronPos.position, Quaternion.identity);
+                Instantiate(wave.Enemy, BronPos.position, Quaternion.identity);
                 EnemyCount++;
                 // No wait after the last enemy of a wave; the wave-clear wait below follows
                 // instead.
-                if (i != enemys.count - 1)
+                if (i != wave.count - 1)
                 {
-                    yield return new WaitForSeconds(enemys.interval);
+                    yield return new WaitForSeconds(wave.interval);
                 }
             }
 
